@@ -232,8 +232,8 @@ public class CharacterSelect : MonoBehaviour
             }
         }
 
-        // This always shows hero 0's story, whatever hero the saved selection restored above.
-        textCharacterDes.text = InitCharacterDes(0);
+        // Shows the story of the hero in characterID, so it matches the name and skill text.
+        textCharacterDes.text = InitCharacterDes(characterID);
         // characterID here is the slot set by SelectCharacters during the restore above, or its
         // inspector value when nothing was restored.
         textCharacterSkillDes.text = GetCharacterSkillDes(id[characterID], level[characterID]);
@@ -718,6 +718,19 @@ public class CharacterSelect : MonoBehaviour
     }
     public void CharacterUpgrade(int id)
     {
+        int totalCoin = PlayerPrefs.GetInt("total coin");
+        if (totalCoin >= upgradeCoinCount && level[id] < maxLevel)
+        {
+            SaveCoin(totalCoin - upgradeCoinCount);
+            level[id]++;
+            fxCharacterUpgrade.Play();
+            UpgradeCoinCount(level[id]);
+            textCoinCount.text = PlayerPrefs.GetInt("total coin") + "";
+        }
+        else
+        {
+            panelHint.SetActive(true);
+        }
     }
 
 

@@ -125,6 +125,7 @@ public class Game_Manager : MonoBehaviour {
             CoolDownHeroPower();
         }
         TOUCH();
+        KEYBOARD();
 
         if (Input.GetKeyDown(KeyCode.P)) {
             // The P key adds a random follower and the L key fires the power, without any checks

@@ -35,7 +35,7 @@ public class Network : MonoBehaviour {
         }
     }
 
-    public void Request(RequestBody request, OnReceiveData succussCallback, object obj)
+    public void Request(RequestBody request, OnReceiveData succussCallback, object obj = null)
     {
         // Nothing is sent while offline. The dialog calls Request again with the same arguments,
         // so it retries each time the user confirms.

@@ -132,7 +132,15 @@ public class SkillAndProp : MonoBehaviour {
 	}
 	
 	public void SkillUpgrade(int id){
-		Debug.Log (upgradeCoinCount[id]);
+		int totalCoin = PlayerPrefs.GetInt ("total coin");
+		if (totalCoin >= upgradeCoinCount [id] && level [id] < maxSkillLevel) {
+			PlayerPrefs.SetInt ("total coin", totalCoin - upgradeCoinCount [id]);
+			level [id]++;
+			UpgradeCoinCount (id, level [id]);
+			textCoinCount.text = PlayerPrefs.GetInt ("total coin") + "";
+		} else {
+			panelHint.SetActive (true);
+		}
 	}
 
 	//解锁技能

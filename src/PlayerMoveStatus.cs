@@ -1,0 +1,6 @@
+public enum PlayerMoveStatus {
+	Run,
+	Jump,
+	DoubleJump,
+	Die
+}
