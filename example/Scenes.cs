@@ -160,7 +160,10 @@ public static class Scenes
 		collector.layer = 11;
 		collector.AddComponent<Rigidbody>().isKinematic = true;
 		collector.AddComponent<SphereCollider>().isTrigger = true;
-		Obj("Shoot Point", p.transform).transform.localPosition = new Vector3(0.6f, 0.3f, 0);
+		// The hero shoots ahead and down, so that bullets reach enemies on the ground.
+		Transform shoot = Obj("Shoot Point", p.transform).transform;
+		shoot.localPosition = new Vector3(0.6f, 0.3f, 0);
+		shoot.localRotation = Quaternion.Euler(0, 0, -25);
 		foreach (string fx in new[] { "fx_hudun", "fx_xishou", "fx_green_nengliang", "fx_red_nengliang", "fx_purple_nengliang" })
 			Inactive(Obj(fx, p.transform));
 		return p;
@@ -380,9 +383,9 @@ public static class Scenes
 		camera.tag = "MainCamera";
 		ConstrainedCamera follow = camera.GetComponent<ConstrainedCamera>();
 		follow.target = players.transform;
-		follow.offset = new Vector3(8, 4, -10);
-		follow.min = new Vector3(0, 2, -20);
-		follow.max = new Vector3(16, 6, 0);
+		follow.offset = new Vector3(2, 1, -10);
+		follow.min = new Vector3(0, 3, -20);
+		follow.max = new Vector3(16, 5, 0);
 
 		GameObject manager = Obj("Game_Manager", null);
 		Holder(manager, false);

@@ -1,7 +1,8 @@
 // Stand-in for the engine (UnityEngine): plain physics. Bodies fall and move by their velocity;
 // every collider is treated as an upright box; touching pairs get OnTriggerEnter or
-// OnCollisionEnter once, when they start to touch; a solid collider without a moving body holds
-// a body up on its top, or pushes it out sideways.
+// OnCollisionEnter once, when they start to touch, on the collider's object and on its
+// rigidbody's object; a solid collider without a moving body holds a body up on its top, or
+// pushes it out sideways.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -159,6 +160,8 @@ namespace UnityEngine
 			Collider other = arg as Collider ?? ((Collision)arg).collider;
 			if (to.destroyed || other.destroyed || !to.gameObject.live || !other.gameObject.live) return;
 			Engine.Send(to.gameObject, message, arg);
+			Rigidbody rb = to.attachedRigidbody;
+			if (rb != null && rb.gameObject != to.gameObject) Engine.Send(rb.gameObject, message, arg);
 		}
 
 		/// <summary>Holds a falling body on the top of a solid, or pushes it out sideways.</summary>
