@@ -63,8 +63,6 @@ public static class Host
 			case "mouse":
 				Input.PressMouse();
 				Engine.Frame();
-				Input.ReleaseMouse();
-				Engine.Frame();
 				break;
 			case "net":
 				Application.internetReachability = rest == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;

@@ -280,7 +280,7 @@ public static class Scenes
 		return bullet;
 	}
 
-	static GameObject Missile(Transform canvas)
+	static GameObject Missile()
 	{
 		GameObject missile = Prefab("missile", typeof(LineRenderer), typeof(global::Missile));
 		missile.GetComponent<LineRenderer>().enabled = false;
@@ -357,7 +357,7 @@ public static class Scenes
 		things.pfbBox = Item("box", "box", new Vector3(1.2f, 1.2f, 4), false);
 		things.pfbEnemy01 = Enemy();
 		things.pfbTrapNail = Item("trap nail", "trap", new Vector3(1f, 0.4f, 4), true);
-		things.pfbMissile = Missile(canvas);
+		things.pfbMissile = Missile();
 		foreach (FieldInfo f in typeof(ObjectHolder).GetFields().Where(f => f.Name.StartsWith("efx")))
 			f.SetValue(things, Effect(f.Name));
 		Obj("ObjectPoolMgr", null, typeof(ObjectPoolMgr));

@@ -218,8 +218,10 @@ public class JobTests : GameTest
 	public void FiveHeroScreenUpgradesWithCoinsOpensStagesAndSaves()
 	{
 		Guest();
+		PlayerPrefs.SetString("CharacterSelected", "102");
 		Click("btnCharacter");
 		Wait(0.1f);
+		Assert.Equal(GameDataLoader.Instance.heroData.heroList[1].story, Text("CharacterSelect/textCharacterDes"));
 		Click("CharacterSelect/btnCharacter4");
 		Assert.Equal(GameDataLoader.Instance.heroData.heroList[3].story, Text("CharacterSelect/textCharacterDes"));
 		Click("CharacterSelect/btnUpgrade");

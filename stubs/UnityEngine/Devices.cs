@@ -70,22 +70,18 @@ namespace UnityEngine
 		[NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
 		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
 		public void SetTrigger(string name) { parameters[name] = true; }
-		public void ResetTrigger(string name) { parameters.Remove(name); }
 	}
 
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
 		public void Play(bool withChildren = true) { isPlaying = true; }
-		public void Stop(bool withChildren = true) { isPlaying = false; }
 	}
 
 	public class Material
 	{
 		public Vector2 mainTextureOffset;
-		public Color color = Color.white;
 	}
 
 	public class Renderer : Behaviour
@@ -97,7 +93,6 @@ namespace UnityEngine
 	{
 		public Vector3[] positions = new Vector3[0];
 		public float startWidth = 1f, endWidth = 1f;
-		public int positionCount { get { return positions.Length; } }
 		public void SetPositions(Vector3[] points) { positions = (Vector3[])points.Clone(); }
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 	}

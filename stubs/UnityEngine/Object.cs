@@ -71,8 +71,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -103,8 +101,6 @@ namespace UnityEngine
 		}
 
 		internal void SetActiveQuiet(bool value) { m_Active = value; }
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
@@ -189,7 +185,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
@@ -245,7 +240,6 @@ namespace UnityEngine
 		}
 		public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
 	}
 
 	public sealed class Coroutine
@@ -322,7 +316,6 @@ namespace UnityEngine
 			map[source.transform] = copy.transform;
 			copy.transform.localPosition = source.transform.localPosition;
 			copy.transform.localRotation = source.transform.localRotation;
-			copy.transform.localScale = source.transform.localScale;
 			foreach (Component c in source.components.Skip(1))
 			{
 				map[c] = Engine.Attach(copy, (Component)Activator.CreateInstance(c.GetType(), true));

@@ -9,8 +9,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
@@ -19,21 +17,9 @@ namespace UnityEngine
 		public bool useGravity = true;
 		public float mass = 1f;
 
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-		{
-			velocity += Change(force, mode);
-		}
-		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-		{
-			angularVelocity += Change(torque, mode);
-		}
-		Vector3 Change(Vector3 v, ForceMode mode)
-		{
-			if (mode == ForceMode.Force) return v * Time.fixedDeltaTime / mass;
-			if (mode == ForceMode.Acceleration) return v * Time.fixedDeltaTime;
-			if (mode == ForceMode.Impulse) return v / mass;
-			return v;
-		}
+		/// <summary>A force over one physics step.</summary>
+		public void AddForce(Vector3 force) { velocity += force * Time.fixedDeltaTime / mass; }
+		public void AddTorque(Vector3 torque) { angularVelocity += torque * Time.fixedDeltaTime / mass; }
 		public void WakeUp() { }
 	}
 
@@ -64,7 +50,6 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public static class Physics

@@ -39,7 +39,6 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public TouchPhase phase;
-		public Vector2 position;
 		internal bool overUI;
 	}
 
@@ -51,7 +50,7 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static readonly List<Touch> touches = new List<Touch>();
-		static bool mouseDown, mouseHeld, mouseUp;
+		static bool mouseDown;
 
 		public static void Press(KeyCode key) { held.Add(key); down.Add(key); }
 		public static void Release(KeyCode key) { held.Remove(key); up.Add(key); }
@@ -66,11 +65,9 @@ namespace UnityEngine
 		{
 			for (int i = 0; i < touches.Count; i++) { Touch t = touches[i]; t.phase = TouchPhase.Ended; touches[i] = t; }
 		}
-		public static void PressMouse() { mouseDown = mouseHeld = true; }
-		public static void ReleaseMouse() { mouseHeld = false; mouseUp = true; }
+		public static void PressMouse() { mouseDown = true; }
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
 		static KeyCode Button(string name)
@@ -79,12 +76,9 @@ namespace UnityEngine
 			throw new ArgumentException("Input Button " + name + " is not setup.");
 		}
 		public static bool GetButtonDown(string name) { return GetKeyDown(Button(name)); }
-		public static bool GetButton(string name) { return GetKey(Button(name)); }
 		public static bool GetButtonUp(string name) { return GetKeyUp(Button(name)); }
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
-		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
 
 		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
@@ -94,12 +88,12 @@ namespace UnityEngine
 		{
 			down.Clear();
 			up.Clear();
-			mouseDown = mouseUp = false;
+			mouseDown = false;
 			touches.RemoveAll(t => t.phase == TouchPhase.Ended);
 			for (int i = 0; i < touches.Count; i++) { Touch t = touches[i]; t.phase = TouchPhase.Stationary; touches[i] = t; }
 		}
 
-		internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); touches.Clear(); mouseDown = mouseHeld = mouseUp = false; }
+		internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); touches.Clear(); mouseDown = false; }
 	}
 
 	/// <summary>Kept in a file under Application.persistentDataPath, written at each change, so that a restart keeps them.</summary>
@@ -121,7 +115,7 @@ namespace UnityEngine
 					{
 						string[] p = line.Split('\t');
 						string key = Uri.UnescapeDataString(p[1]), value = Uri.UnescapeDataString(p[2]);
-						prefs[key] = p[0] == "int" ? int.Parse(value) : p[0] == "float" ? (object)float.Parse(value, System.Globalization.CultureInfo.InvariantCulture) : value;
+						prefs[key] = p[0] == "int" ? int.Parse(value) : (object)value;
 					}
 				}
 				return prefs;
@@ -137,15 +131,12 @@ namespace UnityEngine
 		public static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
-			File.WriteAllLines(file, All.Select(p => (p.Value is int ? "int" : p.Value is float ? "float" : "string") + "\t" + Uri.EscapeDataString(p.Key) + "\t"
-				+ Uri.EscapeDataString(Convert.ToString(p.Value, System.Globalization.CultureInfo.InvariantCulture))));
+			File.WriteAllLines(file, All.Select(p => (p.Value is int ? "int" : "string") + "\t" + Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value.ToString())));
 		}
 
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static int GetInt(string key, int defaultValue = 0) { return All.TryGetValue(key, out object v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0) { return All.TryGetValue(key, out object v) && v is float ? (float)v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return All.TryGetValue(key, out object v) && v is string ? (string)v : defaultValue; }
 		public static bool HasKey(string key) { return All.ContainsKey(key); }
 		public static void DeleteKey(string key) { All.Remove(key); Save(); }
@@ -165,7 +156,6 @@ namespace UnityEngine
 
 	public class Sprite : Object { }
 	public class AudioClip : Object { }
-	public class Texture : Object { }
 	public class RuntimeAnimatorController : Object { }
 
 	/// <summary>
@@ -197,7 +187,7 @@ namespace UnityEngine
 				string found = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
 				if (found != null) return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(found) };
 			}
-			if (type == typeof(Sprite) || type == typeof(AudioClip) || type == typeof(Texture) || type == typeof(RuntimeAnimatorController))
+			if (type == typeof(Sprite) || type == typeof(AudioClip) || type == typeof(RuntimeAnimatorController))
 			{
 				Object blank = (Object)Activator.CreateInstance(type);
 				blank.name = Path.GetFileName(path);
@@ -207,7 +197,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
@@ -264,16 +254,11 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) { Print(Convert.ToString(message)); }
-		public static void LogWarning(object message) { Print(Convert.ToString(message), LogType.Warning); }
 		public static void LogError(object message) { Print(Convert.ToString(message), LogType.Error); }
 		public static void LogException(Exception exception) { Print(exception.ToString(), LogType.Exception); }
 	}
 
-	public class UnityException : Exception
-	{
-		public UnityException() { }
-		public UnityException(string message) : base(message) { }
-	}
+	public class UnityException : Exception { }
 
 	public class GUIStyle { }
 

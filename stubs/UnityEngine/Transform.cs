@@ -1,5 +1,5 @@
 // Stand-in for the engine (UnityEngine): Transform and RectTransform, a tree of local poses.
-// World poses are composed from the parents' positions and rotations; scale is kept but not composed.
+// World poses are composed from the parents' positions and rotations; there is no scale.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,7 +14,6 @@ namespace UnityEngine
 		[NonSerialized] internal List<Transform> children = new List<Transform>();
 		Vector3 m_LocalPosition;
 		Quaternion m_LocalRotation = Quaternion.identity;
-		public Vector3 localScale = Vector3.one;
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion localRotation { get { return m_LocalRotation.Normal; } set { m_LocalRotation = value.Normal; } }
@@ -32,12 +31,10 @@ namespace UnityEngine
 		}
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
@@ -55,7 +52,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.children.IndexOf(this); }
 		public void SetSiblingIndex(int index)
 		{
 			if (m_Parent == null) return;
@@ -87,7 +83,6 @@ namespace UnityEngine
 		{
 			other.m_LocalPosition = m_LocalPosition;
 			other.m_LocalRotation = m_LocalRotation;
-			other.localScale = localScale;
 			other.children = children;
 			foreach (Transform c in children) c.m_Parent = other;
 			other.m_Parent = m_Parent;

@@ -15,7 +15,6 @@ namespace UnityEngine.Events
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
 	}
 
@@ -23,8 +22,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
 	}
 }
@@ -47,7 +44,6 @@ namespace UnityEngine.EventSystems
 
 		/// <summary>Whether the pointer (a touch's finger id) is on the UI.</summary>
 		public bool IsPointerOverGameObject(int pointerId) { return Input.TouchOverUI(pointerId); }
-		public bool IsPointerOverGameObject() { return IsPointerOverGameObject(0); }
 	}
 }
 

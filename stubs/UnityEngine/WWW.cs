@@ -23,8 +23,6 @@ namespace UnityEngine
 			if (body.Length > 0) body.Append('&');
 			body.Append(WebUtility.UrlEncode(fieldName)).Append('=').Append(WebUtility.UrlEncode(value));
 		}
-
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 
 	public class WWW : IEnumerator
@@ -33,7 +31,6 @@ namespace UnityEngine
 
 		public string text { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
 
 		public WWW(string url) : this(url, null) { }
 
