@@ -347,8 +347,9 @@ public static class Scenes
 			GameObject crystal = Item("crystal " + colour, "crystal", new Vector3(0.6f, 0.8f, 4), true, typeof(CrystalFall), typeof(RecycleItem));
 			GameObject spring = Item("crystal " + colour + " spring", "crystal", new Vector3(0.6f, 0.8f, 4), true, typeof(CrystalFall), typeof(RecycleItem), typeof(CoinSpring));
 			spring.GetComponent<CoinSpring>().mCurve = Wave(0.5f, 1f);
-			typeof(ObjectHolder).GetField("pfbCrystal" + char.ToUpper(colour[0]) + colour.Substring(1)).SetValue(things, crystal);
-			typeof(ObjectHolder).GetField("pfbCrystal" + char.ToUpper(colour[0]) + colour.Substring(1) + "Spring").SetValue(things, spring);
+			string field = "pfbCrystal" + char.ToUpper(colour[0]) + colour.Substring(1);
+			typeof(ObjectHolder).GetField(field).SetValue(things, crystal);
+			typeof(ObjectHolder).GetField(field + "Spring").SetValue(things, spring);
 		}
 		things.pfbBomb = Bomb("bomb", 0.8f, typeof(RecycleBomb));
 		things.pfbBombBig = Bomb("bomb big", 1.4f, typeof(RecycleBomb));

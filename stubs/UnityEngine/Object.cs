@@ -236,7 +236,7 @@ namespace UnityEngine
 		/// <summary>Calls the named method after time seconds of scaled time.</summary>
 		public void Invoke(string methodName, float time)
 		{
-			Engine.invokes.Add(new Engine.Delayed { owner = this, method = methodName, due = Time.time + time, frame = Time.frameCount });
+			Engine.invokes.Add(new Engine.Delayed { owner = this, method = methodName, due = Time.time + time });
 		}
 		public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
