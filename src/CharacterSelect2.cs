@@ -58,6 +58,7 @@ public class CharacterSelect2 : MonoBehaviour
         mDataHeroPowerList = GameDataLoader.Instance.heroPowerData.heroPowerList;
         mDataHeroCostList = GameDataLoader.Instance.heroUpdatecost.heroCostList;
         
+        InitUI();
         InstantiateCharacter(true, false);
     }
 
@@ -87,7 +88,6 @@ public class CharacterSelect2 : MonoBehaviour
             cacheHeroArray[i].NotifyDataSetChanged();
         }
 
-        InitUI();
         SelectHeroBadge(id);
         currentHero.ChangeFigure(currentHero.figure);
     }

@@ -16,6 +16,10 @@ public class Player_Get : MonoBehaviour {
 
 		switch (col.tag) {
 			case "coin":
+				// Another runner took it in this step: it is already on its way back to the pool.
+				if (col.GetComponent<RecyclableObject>().recyclable) {
+					break;
+				}
 				Game_Manager.Instance.GetCoin();
 				Game_Manager.Instance.PlayAndRecycleEfx(ObjectHolder.Instance.efxGetCoin, 1f, col.transform.position, null);
 				ObjectPoolMgr.Instance.RecycleObjectImmediately(col.gameObject);

@@ -49,6 +49,35 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
+	public void TheHeroScreensButtonsAnswerOnceAfterASecondLogin()
+	{
+		Guest();
+		Click("btnSetting");
+		Click("btnLogout");
+		// A guest's name is made from the clock to the second.
+		for (int second = DateTime.Now.Second; DateTime.Now.Second == second;) System.Threading.Thread.Sleep(10);
+		Click("btnGuestLogin");
+		Wait(0.1f);
+		Click("btnCharacter");
+		Click("CharacterSelect2/btnUpgrade");
+		Assert.Single(log, "[sound] play LevelupFailSFX once on AudioManager, volume 1");
+	}
+
+	[Fact]
+	public void ACoinTouchedByTwoRunnersInOneStepCountsOnce()
+	{
+		Play(100, 0, 0, 0);
+		Spawn(Items.pfbCrystalBlue, Hero());
+		Wait(1);
+		GameObject follower = Runners().Single(r => r != Hero());
+		Vector3 p = Hero().transform.position;
+		follower.transform.position = new Vector3(p.x, p.y, follower.transform.position.z);
+		Spawn(Items.pfbCoin, Hero());
+		Wait(0.1f);
+		Assert.Equal("2", Text("Gold_Label"));
+	}
+
+	[Fact]
 	public void HazardsAreHarmlessWhenDeadOrStillAndBulletsKillEnemies()
 	{
 		Play(100, 0, 0, 0);
