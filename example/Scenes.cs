@@ -133,14 +133,21 @@ public static class Scenes
 		network.mPublicAdress = new WebAdress { url = ServerUrl, port = ServerPort };
 		network.mLocalAdress = network.mPublicAdress;
 		Obj("GameDataLoader", holder.transform, typeof(GameDataLoader));
-		GameObject audio = Obj("AudioManager", holder.transform);
-		audio.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Audio/GameBGM");
-		AudioManagerS manager = audio.AddComponent<AudioManagerS>();
-		manager.mLoopSource = Obj("mLoopSource", audio.transform, typeof(AudioSource)).GetComponent<AudioSource>();
-		manager.mLoopSource.playOnAwake = false;
 		global::StartUp startUp = Obj("StartUp", null).AddComponent<global::StartUp>();
 		startUp.version = Version;
 		startUp.mStaticHolder = holder;
+	}
+
+	/// <summary>The scene's AudioManager: effects by name, the loop source, and the music, if any, playing from the start.</summary>
+	static void AudioManager(string music)
+	{
+		GameObject audio = Obj("AudioManager", null);
+		AudioSource source = audio.AddComponent<AudioSource>();
+		source.clip = music == null ? null : Resources.Load<AudioClip>(music);
+		source.playOnAwake = music != null;
+		AudioManagerS manager = audio.AddComponent<AudioManagerS>();
+		manager.mLoopSource = Obj("mLoopSource", audio.transform, typeof(AudioSource)).GetComponent<AudioSource>();
+		manager.mLoopSource.playOnAwake = false;
 	}
 
 	/// <summary>The runner: Player_Move and Player_Get, its coin collector, shoot point and power effects.</summary>
@@ -182,6 +189,7 @@ public static class Scenes
 	static void Intro()
 	{
 		Transform canvas = Canvas();
+		AudioManager(null);
 		Intro_Manager intro = Obj("Intro_Manager", null).AddComponent<Intro_Manager>();
 		intro.canvas = canvas;
 		intro.panelLogin = Inactive(Ui("Panel Login", canvas));
@@ -336,6 +344,7 @@ public static class Scenes
 	{
 		Transform canvas = Canvas();
 		Obj("EventSystem", null, typeof(EventSystem));
+		AudioManager("Audio/GameBGM");
 		GameObject players = Obj("PlayerHolder", null);
 
 		ObjectHolder things = Obj("ObjectHolder", null).AddComponent<ObjectHolder>();
@@ -379,6 +388,14 @@ public static class Scenes
 		};
 		foreach (GameObject piece in maker.GetComponent<Box_Loop>().mStagePrefabs)
 			maker.GetComponent<StageRateController>().rateList.Add(new StageRateBean { mRate = 25, cRate = 25 });
+
+		// Under the stage, across its whole width: a runner that falls off dies, as on the nail trap.
+		GameObject fall = Obj("Fall Trap", null);
+		fall.tag = "trap";
+		fall.transform.position = new Vector3(10, -4, 0);
+		BoxCollider bottom = fall.AddComponent<BoxCollider>();
+		bottom.size = new Vector3(80, 4, 4);
+		bottom.isTrigger = true;
 
 		GameObject camera = Obj("Main Camera", null, typeof(Camera), typeof(EnableCameraDepthInForward), typeof(ConstrainedCamera));
 		camera.tag = "MainCamera";

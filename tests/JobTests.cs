@@ -395,8 +395,10 @@ public class JobTests : GameTest
 		Assert.Equal(PlayerType.Hero, Runners().Single().GetComponent<Player_Move>().mCharacter);
 		Assert.True(Shown("btnHeroPower"));
 
-		Spawn(Items.pfbTrapNail, Hero());
-		Wait(1.1f);
+		// Carried off the stage, the last runner falls onto the trap beneath it.
+		Vector3 p = Hero().transform.position;
+		Hero().transform.position = new Vector3(p.x, -1, p.z);
+		Wait(2);
 		Assert.Empty(Runners());
 		Assert.True(Shown("panelResult"));
 	}
@@ -439,13 +441,17 @@ public class JobTests : GameTest
 	[Fact]
 	public void PauseContinueReplayAndMainMenu()
 	{
+		const string music = "[sound] play GameBGM on AudioManager";
 		Play(100, 0, 0, 0);
+		Assert.True(log.IndexOf(music) > log.IndexOf("[scene] [PlayScene]"));
 		Click("btnPause");
+		Assert.Contains("[sound] pause GameBGM on AudioManager", log);
 		string meter = Text("Meter_Label");
 		Wait(1);
 		Assert.True(Shown("panelPause"));
 		Assert.Equal(meter, Text("Meter_Label"));
 		Click("btnContinue");
+		Assert.Contains("[sound] resume GameBGM on AudioManager", log);
 		Wait(1);
 		Assert.False(Shown("panelPause"));
 		Assert.NotEqual(meter, Text("Meter_Label"));
@@ -454,6 +460,7 @@ public class JobTests : GameTest
 		Click("btnReplay");
 		Wait(0.6f);
 		Assert.Equal(2, log.Count(l => l == "[scene] [PlayScene]"));
+		Assert.Equal(2, log.Count(l => l == music));
 		Assert.Equal(1.0625f, Time.timeScale);
 
 		Click("btnPause");
@@ -461,6 +468,9 @@ public class JobTests : GameTest
 		Wait(0.1f);
 		Assert.True(Shown("Canvas/Panel Main"));
 		Assert.Equal(1f, Time.timeScale);
+		Click("btnStart");
+		Wait(0.6f);
+		Assert.Equal(3, log.Count(l => l == music));
 	}
 
 	[Fact]
