@@ -19,6 +19,7 @@ public static class Host
   net on|off        the device's network
   screen            print the active UI
   prefs             print PlayerPrefs
+  rate I V          set stage piece I's rate to V, as the Inspector's slider does, and print the rates
   quit";
 
 	static float Seconds(string[] words, int index)
@@ -73,6 +74,9 @@ public static class Host
 			case "prefs":
 				foreach (var p in PlayerPrefs.Entries) Console.WriteLine(p.Key + " = " + p.Value);
 				break;
+			case "rate":
+				Say(Rate(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : ""));
+				break;
 			default:
 				Say("unknown command: " + line.Trim() + "\n" + Commands);
 				break;
@@ -101,6 +105,8 @@ public static class Host
 	static T Find<T>(string name, out string error) where T : Selectable
 	{
 		T[] found = UnityEngine.Object.FindObjectsOfType<T>().Where(s => s.enabled && s.interactable && EndsWith(s.transform, name)).ToArray();
+		// On one full path, as dialogs stacked on each other, the one made last is drawn on top.
+		if (found.Select(s => Path(s.transform)).Distinct().Count() == 1) found = new[] { found.Last() };
 		error = found.Length == 0 ? "no active " + typeof(T).Name + " " + name
 			: found.Length > 1 ? "more than one " + typeof(T).Name + " " + name + ": " + string.Join(", ", found.Select(s => Path(s.transform))) : null;
 		return error == null ? found[0] : null;
@@ -119,6 +125,17 @@ public static class Host
 		if (toggle == null) return toggleError.StartsWith("more") ? toggleError : error.StartsWith("more") ? error : "no active button or toggle " + name;
 		Engine.Frame(() => toggle.isOn = !toggle.isOn);
 		return null;
+	}
+
+	/// <summary>Sets a stage piece's rate and runs a frame, in which StageRateController spreads the change; the rates, or an error message.</summary>
+	public static string Rate(string index, string value)
+	{
+		StageRateController controller = UnityEngine.Object.FindObjectOfType<StageRateController>();
+		if (!int.TryParse(index, out int i) || controller == null || i < 0 || i >= controller.rateList.Count) return "no stage piece " + index;
+		if (!float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float rate)) return "no rate " + value;
+		controller.rateList[i].mRate = rate;
+		Engine.Frame();
+		return string.Join(", ", controller.GetRateArray().Select(r => r.ToString("0.##", CultureInfo.InvariantCulture)));
 	}
 
 	public static string Type(string name, string text)

@@ -150,10 +150,14 @@ public class JobTests : GameTest
 
 		Host.Run("net off");
 		Click("btnGuestLogin");
+		Click("btnGuestLogin");
 		Assert.Equal("网络不佳，选择确认重试。", Text("Panel Dialog(Clone)/Text"));
 		Host.Run("net on");
 		Click("Panel Dialog(Clone)/Button");
 		Wait(0.1f);
+		Click("Panel Dialog(Clone)/Button");
+		Wait(0.1f);
+		Assert.False(Shown("Panel Dialog(Clone)"));
 		Assert.True(Shown("Canvas/Panel Main"));
 
 		StopServer();
@@ -423,6 +427,8 @@ public class JobTests : GameTest
 		Wait(shield.duration);
 		Assert.False(hero.GetComponent<Player_Get>().beUnstoppable);
 		Assert.False(hero.transform.Find("fx_hudun").gameObject.activeSelf);
+		Wait(shield.coolDown - shield.duration);
+		Assert.Equal(0, GameObject.Find("maskHeroPower").GetComponent<Image>().fillAmount);
 
 		PlayerPrefs.SetString("CharacterSelected", "102");
 		Play(100, 0, 0, 0);
@@ -537,12 +543,8 @@ public class JobTests : GameTest
 	public void ChangingOneStageRateSpreadsTheChangeOverTheOthers()
 	{
 		Play();
-		StageRateController rates = UnityEngine.Object.FindObjectOfType<StageRateController>();
-		rates.rateList[0].mRate = 55;
-		Wait(0.1f);
-		Assert.Equal(new[] { 55f, 15, 15, 15 }, rates.GetRateArray());
-		rates.rateList[2].mRate = 3;
-		Wait(0.1f);
-		Assert.Equal(new[] { 59f, 19, 3, 19 }, rates.GetRateArray());
+		Assert.Equal("55, 15, 15, 15", Host.Rate("0", "55"));
+		Assert.Equal("59, 19, 3, 19", Host.Rate("2", "3"));
+		Assert.Equal("no stage piece 4", Host.Rate("4", "1"));
 	}
 }
