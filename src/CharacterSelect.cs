@@ -415,11 +415,10 @@ public class CharacterSelect : MonoBehaviour
             SelectCharacters(0);
             InCharacterPanelSelectStage(currentStage[0], level[0]);
 
-            // When a saved figure exists it decides the preview, over the in-memory currentStage.
-            // The in-memory value is used only before the first save.
+            // The preview follows the in-memory currentStage, which the stage buttons set and Back saves.
             if (PlayerPrefs.HasKey("CharacterFigure1"))
             {
-                ChangeCharacterStage(0, PlayerPrefs.GetInt("CharacterFigure1") - 1);
+                ChangeCharacterStage(0, currentStage[0] - 1);
             }
             else
             {
@@ -437,7 +436,7 @@ public class CharacterSelect : MonoBehaviour
 
             if (PlayerPrefs.HasKey("CharacterFigure2"))
             {
-                ChangeCharacterStage(1, PlayerPrefs.GetInt("CharacterFigure2") - 1);
+                ChangeCharacterStage(1, currentStage[1] - 1);
             }
             else
             {
@@ -455,7 +454,7 @@ public class CharacterSelect : MonoBehaviour
 
             if (PlayerPrefs.HasKey("CharacterFigure3"))
             {
-                ChangeCharacterStage(2, PlayerPrefs.GetInt("CharacterFigure3") - 1);
+                ChangeCharacterStage(2, currentStage[2] - 1);
             }
             else
             {
@@ -473,7 +472,7 @@ public class CharacterSelect : MonoBehaviour
 
             if (PlayerPrefs.HasKey("CharacterFigure4"))
             {
-                ChangeCharacterStage(3, PlayerPrefs.GetInt("CharacterFigure4") - 1);
+                ChangeCharacterStage(3, currentStage[3] - 1);
             }
             else
             {
@@ -491,7 +490,7 @@ public class CharacterSelect : MonoBehaviour
 
             if (PlayerPrefs.HasKey("CharacterFigure5"))
             {
-                ChangeCharacterStage(4, PlayerPrefs.GetInt("CharacterFigure5") - 1);
+                ChangeCharacterStage(4, currentStage[4] - 1);
             }
             else
             {
@@ -526,10 +525,12 @@ public class CharacterSelect : MonoBehaviour
 
     private void Update()
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.A))
         {
             PlayerPrefs.DeleteAll();
         }
+#endif
     }
 
     /// <summary>

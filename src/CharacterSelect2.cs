@@ -130,7 +130,6 @@ public class CharacterSelect2 : MonoBehaviour
         {
             PressButtonSFX();
             if (PlayerPrefs.GetInt("total coin") > currentHero.cost.cost){
-                AddCoin(-currentHero.cost.cost);
                 UpgradePetLevel();
             }else{
                 Utils.ShowDialog("E币不足！", null);
@@ -380,6 +379,8 @@ public class CharacterSelect2 : MonoBehaviour
 
     private void OnSetPetFigureResponse(string data, int code, object obj)
     {
+        if (code != 0) return;
+
 		currentHero.ChangeFigure((int)obj);
 
         SaveAll2Local();
@@ -397,6 +398,8 @@ public class CharacterSelect2 : MonoBehaviour
     private void OnUpgradePetLevelResponse(string data, int code, object obj)
     {
         if(code == 0){
+            // The coins are spent only once the server has raised the level.
+            AddCoin(-currentHero.cost.cost);
             currentHero.UpgradeLevel();
             SaveAll2Local();
 

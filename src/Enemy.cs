@@ -23,6 +23,7 @@ public class Enemy : MonoBehaviour {
 	{
 		switch (col.gameObject.tag) {
 			case "hero bullet":
+				if (status == EnemyStatus.Die) break;
 				status = EnemyStatus.Die;
 				gameObject.GetComponentInChildren<Animator>().SetTrigger("die");
                 if (AudioManagerS.Instance != null)

@@ -670,6 +670,9 @@ public class Game_Manager : MonoBehaviour {
     {
         if (hasCoolDown)
         {
+            // The cooldown is taken at once, so a second use during the slowdown finds it spent.
+            hasCoolDown = false;
+
             // Time slows to 0.1 while the feature panel plays. The second argument is false so
             // that Constants.GameSpeed still holds the level speed to return to afterwards.
             SetGameSpeed(0.1f,false);
@@ -678,6 +681,12 @@ public class Game_Manager : MonoBehaviour {
 
             //WaitForSecondsRealtime("1.2")大致为力量标志到结束的持续时间
             yield return new WaitForSecondsRealtime(1.2f);
+
+            // A pause during the slowdown keeps the game stopped until it is continued.
+            while (GS == GameState.Pause)
+            {
+                yield return null;
+            }
 
             SetGameSpeed(Constants.GameSpeed,true);
 
@@ -737,7 +746,10 @@ public class Game_Manager : MonoBehaviour {
         // A new ninja spawns just above the front runner's height, at a random spot within the
         // same x and z ranges as the debug spawn.
         Vector3 v = new Vector3(_r1,mPlayerList[0].transform.position.y+0.1f,_r2);
-        AddPlayer(v, "ninja");
+        if (CheckXiaodiReachMax(true))
+        {
+            AddPlayer(v, "ninja");
+        }
 
         if (_AM != null)
         {

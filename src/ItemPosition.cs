@@ -11,7 +11,7 @@ public class ItemPosition : MonoBehaviour {
     public Color mColor;
     void Start () {
         // Spawns nothing when no prefab matches the type.
-        if (getItemType(itemType) && ObjectHolder.Instance)
+        if (ObjectHolder.Instance && getItemType(itemType))
         {
             GameObject obj = ObjectPoolMgr.Instance.AllocObject(getItemType(itemType), transform.position, transform.rotation, transform.parent);
 

@@ -69,7 +69,7 @@ public class Network : MonoBehaviour {
                 data = JSONNode.Parse(www.text);
                 Debug.Log(www.text);
             }
-            catch (UnityException e)
+            catch (System.Exception e)
             {
                 Debug.LogError(e.Message);
                 dataValid = false;
@@ -125,7 +125,7 @@ public class Network : MonoBehaviour {
                 data = JSONNode.Parse(request.response.Text);
                 Debug.Log(request.response.Text);
             }
-            catch (UnityException e)
+            catch (System.Exception e)
             {
                 Debug.LogError(e.Message);
                 dataValid = false;

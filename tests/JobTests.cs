@@ -216,6 +216,14 @@ public class JobTests : GameTest
 		Assert.Equal(2, PlayerPrefs.GetInt("CharacterLevel2"));
 		Assert.Equal(2, PlayerPrefs.GetInt("CharacterFigure2"));
 		Assert.Equal(500 - cost, PlayerPrefs.GetInt("total coin"));
+
+		// A figure the server refuses is not kept.
+		PlayerPrefs.SetString("local session", "stale");
+		Click("btnCharacter");
+		Click("CharacterSelect2/btnCharacter2");
+		Click("CharacterSelect2/btnCharacterFigure3");
+		Wait(0.1f);
+		Assert.Equal(2, PlayerPrefs.GetInt("CharacterFigure2"));
 	}
 
 	[Fact]
@@ -251,6 +259,8 @@ public class JobTests : GameTest
 		Assert.Equal(20, PlayerPrefs.GetInt("CharacterLevel4"));
 		Assert.Equal(2, PlayerPrefs.GetInt("CharacterFigure4"));
 		Click("btnCharacter");
+		Host.Run("key A");
+		Assert.Equal(20, PlayerPrefs.GetInt("CharacterLevel4"));
 		Click("toggleSkillAndProp");
 		Assert.True(Shown("Panel Character/Skill And Prop"));
 		Assert.False(Shown("Panel Character/Character"));
@@ -413,6 +423,7 @@ public class JobTests : GameTest
 		Play(100, 0, 0, 0);
 		HeroPower shield = GameDataLoader.Instance.heroPowerData.heroPowerList.Find(p => p.heroId == "101" && p.heroLevel == 1);
 		Host.Run("key L");
+		Host.Run("key L");
 		Wait(1.3f);
 		GameObject hero = Hero();
 		Assert.True(hero.transform.Find("fx_hudun").gameObject.activeSelf);
@@ -433,7 +444,11 @@ public class JobTests : GameTest
 		PlayerPrefs.SetString("CharacterSelected", "102");
 		Play(100, 0, 0, 0);
 		Host.Run("key L");
+		Click("btnPause");
 		Wait(1.3f);
+		Assert.Equal(0f, Time.timeScale);
+		Click("btnContinue");
+		Wait(0.1f);
 		Assert.Equal(5f, Hero().transform.Find("Coin_Collector").GetComponent<SphereCollider>().radius);
 
 		PlayerPrefs.SetString("CharacterSelected", "103");
@@ -442,6 +457,11 @@ public class JobTests : GameTest
 		Wait(2);
 		HeroPower ninjas = GameDataLoader.Instance.heroPowerData.heroPowerList.Find(p => p.heroId == "103" && p.heroLevel == 1);
 		Assert.Equal(1 + (int)ninjas.number, Runners().Length);
+		while (Runners().Length < 10) Host.Run("key P");
+		Wait(ninjas.coolDown);
+		Host.Run("key L");
+		Wait(2);
+		Assert.Equal(10, Runners().Length);
 	}
 
 	[Fact]
